@@ -96,6 +96,7 @@ public class PlayerController : MonoBehaviour {
 
 	public void DisableShip()
 	{
+		bShipDisabled = true;
 	}
 
 	public bool NotStartGameAssembledYet()
@@ -220,9 +221,9 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void Update () {
-		// During start assembly the controls are skipped. Position, shadow height and the cooldown
-		// still update.
-		if(!theGame.bStartGameAssembly)
+		// During start assembly, and while the ship is disabled, the controls are skipped. Position,
+		// shadow height and the cooldown still update.
+		if(!theGame.bStartGameAssembly && !bShipDisabled)
 		{
 			Update_DebugInput();
 			
@@ -709,6 +710,7 @@ public class PlayerController : MonoBehaviour {
 		vJetInertia = Vector3.zero;
 
 		fCurrentBeamCharge = 0;
+		bShipDisabled = false;
 	}
 
 	/// <summary>
