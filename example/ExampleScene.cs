@@ -124,14 +124,21 @@ public static class ExampleScene {
 			return;
 		}
 
+		// A word that is neither a key nor an axis begins an axis name with a space in it.
 		Input.ReleaseAxes();
+		string axisNameStart = "";
 		for(int i = 1; i < words.Length; ++i)
 		{
 			string[] parts = words[i].Split('=');
 			if(parts.Length == 2)
-				Input.SetAxis(parts[0], Number(parts[1]));
+			{
+				Input.SetAxis(axisNameStart + parts[0], Number(parts[1]));
+				axisNameStart = "";
+			}
+			else if(Enum.TryParse(words[i], out KeyCode key))
+				Input.PressKey(key);
 			else
-				Input.PressKey(Enum.Parse<KeyCode>(words[i]));
+				axisNameStart += words[i] + " ";
 		}
 		for(int iFrame = int.Parse(words[0]); iFrame > 0; --iFrame)
 		{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -40,5 +41,143 @@ public class ShipTests {
 		Assert.Equal(3, ExampleScene.CountParts("prefab_square"));
 		Assert.Equal(3, ExampleScene.CountParts("prefab_circle"));
 		Assert.Equal(3, ExampleScene.CountParts("prefab_triangle"));
+	}
+
+	[Fact]
+	public void TankTurnsHullAndTurretTowardTheSticksAndMovesFasterWithCircles()
+	{
+		StartAssembled();
+		// 150 + 30 * (3 * 0.3) degrees a second.
+		ExampleScene.Play("20 RightStickY=-1");
+		AssertNear(177f / 3, Ship.TankTurret.transform.rotation.eulerAngles.z);
+		AssertNear(0, Ship.transform.rotation.eulerAngles.z);
+
+		ExampleScene.Play("60 Horizontal=1");
+		AssertNear(270, Ship.transform.rotation.eulerAngles.z);
+		AssertNear(0, Ship.transform.position.y);
+		float fStartX = Ship.transform.position.x;
+		ExampleScene.Play("60 Horizontal=1");
+		float fDistanceWithThreeCircles = Ship.transform.position.x - fStartX;
+		// Aligned with the stick: 3 + 3 * (3 * 0.3) units a second.
+		AssertNear(5.7f, fDistanceWithThreeCircles);
+
+		Ship.AddShape(EShipForm.circle, 6);
+		fStartX = Ship.transform.position.x;
+		ExampleScene.Play("60 Horizontal=1");
+		AssertNear(3 + 3 * 2.7f, Ship.transform.position.x - fStartX);
+	}
+
+	[Fact]
+	public void JetPointsAlongTheStickKeepsUnderTopSpeedDriftsToRestAndKeepsItsAim()
+	{
+		StartAssembled();
+		ExampleScene.Play("1 Transform=1");
+		ExampleScene.Play("60 Horizontal=-1");
+		AssertNear(90, Ship.transform.rotation.eulerAngles.z);
+		Assert.True(Ship.transform.position.x < -1);
+
+		ExampleScene.Play("600 Horizontal=-1");
+		float fLastX = Ship.transform.position.x;
+		ExampleScene.Play("1 Horizontal=-1");
+		Assert.InRange(fLastX - Ship.transform.position.x, 9.0f / 60, Ship.JetMaxSpeed_UnitsPerSecond / 60 + 1e-4f);
+
+		ExampleScene.Play("300");
+		fLastX = Ship.transform.position.x;
+		ExampleScene.Play("60");
+		AssertNear(fLastX, Ship.transform.position.x, 1e-4f);
+
+		ExampleScene.Play("1 RightStickX=1");
+		ExampleScene.Play("30");
+		AssertNear(270, Ship.TankTurret.transform.rotation.eulerAngles.z);
+	}
+
+	[Fact]
+	public void FormSwitchEasesCameraAndHeightMovesPartsAndHonoursTheCooldown()
+	{
+		StartAssembled();
+		ExampleScene.Play("1 Transform=1");
+		Assert.Equal(EShipForm.triangle, Ship.currentForm);
+		Assert.True(ExampleScene.theGame.bShipIsInSky);
+		ExampleScene.Play("30");
+		Assert.InRange(Camera.main.orthographicSize, 11, 14);
+		Assert.InRange(Ship.vGamePosition.z, 2, 8);
+
+		// The cooldown of ShapeShiftDelay (one second) is still running.
+		ExampleScene.Play("20 Transform=1");
+		Assert.Equal(EShipForm.triangle, Ship.currentForm);
+		ExampleScene.Play("20");
+		AssertNear(15, Camera.main.orthographicSize);
+		AssertNear(10, Ship.vGamePosition.z);
+		AssertNear(10, Ship.shadow.fShadowCasterHeight);
+		AssertNear(Ship.transform.position.x + 1, Ship.shadow.transform.position.x);
+		foreach (ShapeComponent part in Ship.GetComponentsInChildren<ShapeComponent>())
+		{
+			bool bOnTurret = part.transform.parent == Ship.TankTurret.transform;
+			Assert.Equal(part.name.StartsWith("prefab_square"), bOnTurret);
+		}
+
+		ExampleScene.Play("20 Mouse ScrollWheel=1");
+		Assert.Equal(EShipForm.square, Ship.currentForm);
+		Assert.False(ExampleScene.theGame.bShipIsInSky);
+		ExampleScene.Play("60");
+		AssertNear(10, Camera.main.orthographicSize);
+		AssertNear(0, Ship.shadow.fShadowCasterHeight);
+		foreach (ShapeComponent part in Ship.GetComponentsInChildren<ShapeComponent>())
+		{
+			bool bOnTurret = part.transform.parent == Ship.TankTurret.transform;
+			Assert.Equal(part.name.StartsWith("prefab_triangle"), bOnTurret);
+		}
+	}
+
+	/// <summary>
+	/// Every part of the given shape stands at one of the layout's offsets with the given scale.
+	/// </summary>
+	static void AssertLayout(string prefabName, List<Vector3> myOffsets, params float[] myScales)
+	{
+		foreach (ShapeComponent part in Ship.GetComponentsInChildren<ShapeComponent>())
+		{
+			if (!part.name.StartsWith(prefabName))
+				continue;
+			Vector3 vPosition = part.transform.localPosition;
+			Assert.Contains(myOffsets, v => (v - vPosition).magnitude < 0.01f);
+			Assert.Contains(part.transform.localScale.x, myScales);
+		}
+	}
+
+	[Fact]
+	public void PartsSettleAtTheTankAndJetLayouts()
+	{
+		StartAssembled();
+		ExampleScene.Play("60");
+		List<Vector3> mySquares = new List<Vector3>(), myCircles = new List<Vector3>(), myTriangles = new List<Vector3>();
+		Ship.GetSquareOffsets(ref mySquares, ref myCircles, ref myTriangles);
+		AssertLayout("prefab_square", mySquares, 1);
+		AssertLayout("prefab_circle", myCircles, 0.75f);
+		AssertLayout("prefab_triangle", myTriangles, 0.75f);
+		AssertNear(1.6f, Ship.shadow.transform.localScale.x);
+
+		ExampleScene.Play("1 Transform=1");
+		ExampleScene.Play("60");
+		mySquares.Clear();
+		myCircles.Clear();
+		myTriangles.Clear();
+		Ship.GetTriangleOffsets(ref mySquares, ref myCircles, ref myTriangles);
+		AssertLayout("prefab_square", mySquares, 0.75f);
+		AssertLayout("prefab_circle", myCircles, 0.75f);
+		AssertLayout("prefab_triangle", myTriangles, 2, 1);
+	}
+
+	[Fact]
+	public void HullTurnsAcrossTheZeroSeamTheShortWay()
+	{
+		StartAssembled();
+		// 300 toward a stick at 80 degrees climbs past 360; 60 toward 280 falls below 0.
+		Ship.transform.rotation = Quaternion.Euler(0, 0, 300);
+		ExampleScene.Play("1 Horizontal=-0.9848 Vertical=0.1736");
+		AssertNear(300 + 117f / 60, Ship.transform.rotation.eulerAngles.z);
+
+		Ship.transform.rotation = Quaternion.Euler(0, 0, 60);
+		ExampleScene.Play("1 Horizontal=0.9848 Vertical=0.1736");
+		AssertNear(60 - 117f / 60, Ship.transform.rotation.eulerAngles.z);
 	}
 }
