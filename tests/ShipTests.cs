@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -15,6 +16,36 @@ public class ShipTests {
 	static void AssertNear(float fExpected, float fActual, float fTolerance = 0.01f)
 	{
 		Assert.InRange(fActual, fExpected - fTolerance, fExpected + fTolerance);
+	}
+
+	/// <summary>
+	/// Plays the lines and returns what the speaker said meanwhile.
+	/// </summary>
+	static string Heard(params string[] lines)
+	{
+		TextWriter console = Console.Out;
+		StringWriter speaker = new StringWriter();
+		Console.SetOut(speaker);
+		try
+		{
+			foreach (string line in lines)
+				ExampleScene.Play(line);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return speaker.ToString();
+	}
+
+	static int TimesHeard(string heard, string clipName)
+	{
+		return heard.Split("[sound] " + clipName + Environment.NewLine).Length - 1;
+	}
+
+	static TM_Projectile[] LiveShots()
+	{
+		return UnityEngine.Object.FindObjectsOfType<TM_Projectile>();
 	}
 
 	/// <summary>
@@ -179,5 +210,115 @@ public class ShipTests {
 		Ship.transform.rotation = Quaternion.Euler(0, 0, 60);
 		ExampleScene.Play("1 Horizontal=0.9848 Vertical=0.1736");
 		AssertNear(60 - 117f / 60, Ship.transform.rotation.eulerAngles.z);
+	}
+
+	[Fact]
+	public void GunsFireFromEveryTriangleAlongTheAimAndOnlyTheFirstIsHeard()
+	{
+		StartAssembled();
+		Assert.Equal(1, TimesHeard(Heard("1 RightTrigger=1"), "groundGun"));
+		Assert.Equal(3, LiveShots().Length);
+		Assert.All(LiveShots(), shot => Assert.Equal(Ship.gameObject, shot.owner));
+		List<float> myInaccuracies = new List<float>();
+		foreach (ShapeComponent part in Ship.GetComponentsInChildren<ShapeComponent>())
+		{
+			if (part.groundWeapon != null)
+				myInaccuracies.Add(part.groundWeapon.ShotInaccuracy);
+		}
+		myInaccuracies.Sort();
+		Assert.Equal(new List<float> { 0, 0, 10 }, myInaccuracies);
+
+		// In jet form the air weapons fire along the turret's aim, faster at speed.
+		ExampleScene.Play("1 Transform=1");
+		ExampleScene.Play("200 Horizontal=1");
+		ExampleScene.Play("1 Horizontal=1 RightStickY=-1");
+		Assert.Empty(LiveShots());
+		Assert.Equal(1, TimesHeard(Heard("1 Horizontal=1 RightTrigger=1"), "airGun"));
+		Assert.Equal(3, LiveShots().Length);
+		foreach (TM_Projectile shot in LiveShots())
+		{
+			AssertNear(-1, shot.vVelocity.normalized.y);
+			Assert.InRange(shot.vVelocity.magnitude, 25, 30);
+		}
+	}
+
+	[Fact]
+	public void SquaresBlockEnemyShotsOnlyInJetFormAndChargeUpToTheCap()
+	{
+		StartAssembled();
+		Ship.MaxBeamCharge = 2;
+		ExampleScene.Play("1 Transform=1");
+		string heard = Heard("60", "shot 1 0 10", "60");
+		Assert.Equal(1, TimesHeard(heard, "gainLaserCharge"));
+		Assert.Equal(0, TimesHeard(heard, "jetTakeDamage"));
+		Assert.Empty(LiveShots());
+		Assert.Equal(1, TimesHeard(Heard("shot 1 0 10", "60"), "chargeAtMax"));
+		Assert.Equal("", Heard("shot 1 0 10", "60"));
+		Assert.Empty(LiveShots());
+
+		ExampleScene.Play("1 Transform=1");
+		Assert.Equal(1, TimesHeard(Heard("60", "shot 1 0 10", "60"), "jetTakeDamage"));
+	}
+
+	[Fact]
+	public void FullChargeInJetFormThrowsDebrisAndShakesTheSquares()
+	{
+		StartAssembled();
+		Ship.MaxBeamCharge = 1;
+		ExampleScene.Play("1 Transform=1");
+		ExampleScene.Play("60");
+		ExampleScene.Play("shot 1 0 10");
+		ExampleScene.Play("60");
+		DebrisComponent[] myDebris = UnityEngine.Object.FindObjectsOfType<DebrisComponent>();
+		Assert.NotEmpty(myDebris);
+		Vector3 vBefore = myDebris[0].transform.position;
+		ExampleScene.Play("1");
+		AssertNear(6f / 60, (myDebris[0].transform.position - vBefore).magnitude, 1e-3f);
+
+		List<Vector3> mySquares = new List<Vector3>(), myCircles = new List<Vector3>(), myTriangles = new List<Vector3>();
+		Ship.GetTriangleOffsets(ref mySquares, ref myCircles, ref myTriangles);
+		Assert.Contains(Ship.GetComponentsInChildren<ShapeComponent>(), part =>
+			part.name.StartsWith("prefab_square") && !mySquares.Exists(v => (v - part.transform.localPosition).magnitude < 0.01f));
+	}
+
+	[Fact]
+	public void BeamNeedsAFullChargeFiresAsWideAsTheSquaresAndPushesTheJetBack()
+	{
+		StartAssembled();
+		Ship.MaxBeamCharge = 1;
+		ExampleScene.Play("1 Transform=1");
+		Assert.Equal(0, TimesHeard(Heard("60 LeftTrigger=1"), "beam"));
+		ExampleScene.Play("shot 1 0 10");
+		ExampleScene.Play("60");
+
+		Assert.Equal(1, TimesHeard(Heard("1 LeftTrigger=1"), "beam"));
+		TM_Projectile beam = Array.Find(LiveShots(), shot => shot.owner == Ship.gameObject);
+		AssertNear(3, beam.transform.localScale.x);
+		ExampleScene.Play("70");
+		Assert.True(Ship.transform.position.y < -1);
+		Assert.Equal(0, TimesHeard(Heard("1 LeftTrigger=1"), "beam"));
+	}
+
+	[Fact]
+	public void HitExpandsTheRingThatClearsEnemyShotsAndEndsTheGame()
+	{
+		StartAssembled();
+		// Without the ring the second shot would still be flying after 40 frames.
+		string heard = Heard("shot 1 0 -5", "shot 1 0 -9", "40");
+		Assert.Equal(1, TimesHeard(heard, "jetTakeDamage"));
+		Assert.Empty(LiveShots());
+		ExampleScene.Play("30 Horizontal=1");
+		AssertNear(0, Ship.transform.position.x);
+	}
+
+	[Fact]
+	public void ZeroDamageShotsAndTheShipsOwnShotsDoNotHurt()
+	{
+		StartAssembled();
+		string heard = Heard("shot 0 0 -5", "40", "1 RightTrigger=1", "30");
+		Assert.Equal(0, TimesHeard(heard, "jetTakeDamage"));
+		Assert.Equal(3 * 3, LiveShots().Length);
+		ExampleScene.Play("30 Horizontal=1");
+		Assert.True(Ship.transform.position.x > 1);
 	}
 }
