@@ -321,4 +321,54 @@ public class ShipTests {
 		ExampleScene.Play("30 Horizontal=1");
 		Assert.True(Ship.transform.position.x > 1);
 	}
+
+	[Fact]
+	public void GameOverDisablesTheShipOnceAndANewGameFollows()
+	{
+		StartAssembled();
+		ExampleScene.Play("30 Horizontal=1");
+		ExampleScene.Play("1 C");
+		float fStoppedX = Ship.transform.position.x;
+		string heard = Heard("60 Horizontal=1 RightTrigger=1 Transform=1", "1 C");
+		Assert.Equal("", heard);
+		Assert.Equal(fStoppedX, Ship.transform.position.x);
+		Assert.Equal(EShipForm.square, Ship.currentForm);
+
+		ExampleScene.Play("70");
+		Assert.True(ExampleScene.theGame.bStartGameAssembly);
+		AssertNear(0, Ship.transform.position.x);
+		AssertNear(-2, Ship.transform.position.z);
+		// A second new game, from the second C, would have cleared the parts again by now.
+		ExampleScene.Play("60");
+		Assert.False(ExampleScene.theGame.bStartGameAssembly);
+		Assert.Equal(3, ExampleScene.CountParts("prefab_square"));
+		ExampleScene.Play("10 Horizontal=1");
+		Assert.True(Ship.transform.position.x > 0.5f);
+	}
+
+	[Fact]
+	public void KeypadAddsAndRemovesPartsBetweenOneAndNine()
+	{
+		StartAssembled();
+		for (int i = 0; i < 7; ++i)
+			ExampleScene.Play("1 Keypad8 Keypad9");
+		Assert.Equal(9, ExampleScene.CountParts("prefab_triangle"));
+		Assert.Equal(9, ExampleScene.CountParts("prefab_circle"));
+		Ship.AddShape(EShipForm.square, 20);
+		Assert.Equal(9, ExampleScene.CountParts("prefab_square"));
+
+		for (int i = 0; i < 9; ++i)
+			ExampleScene.Play("1 KeypadMinus Keypad5 Keypad6");
+		Assert.Equal(1, ExampleScene.CountParts("prefab_square"));
+		Assert.Equal(1, ExampleScene.CountParts("prefab_triangle"));
+		Assert.Equal(1, ExampleScene.CountParts("prefab_circle"));
+
+		ShapeComponent[] myLaunched = Array.FindAll(UnityEngine.Object.FindObjectsOfType<ShapeComponent>(), part => part.transform.parent == null);
+		Assert.Equal(3 * 8, myLaunched.Length);
+		Vector3 vBefore = myLaunched[0].transform.position;
+		ExampleScene.Play("1");
+		AssertNear(6f / 60, (myLaunched[0].transform.position - vBefore).magnitude, 1e-3f);
+		ExampleScene.Play("150");
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<ShapeComponent>().Length);
+	}
 }
