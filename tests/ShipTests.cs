@@ -87,7 +87,10 @@ public class ShipTests {
 		AssertNear(270, Ship.transform.rotation.eulerAngles.z);
 		AssertNear(0, Ship.transform.position.y);
 		float fStartX = Ship.transform.position.x;
-		ExampleScene.Play("60 Horizontal=1");
+		// Inside the dead zone the stick reads zero; outside it, unit length.
+		ExampleScene.Play("60 Horizontal=0.1");
+		AssertNear(fStartX, Ship.transform.position.x);
+		ExampleScene.Play("60 Horizontal=0.5");
 		float fDistanceWithThreeCircles = Ship.transform.position.x - fStartX;
 		// Aligned with the stick: 3 + 3 * (3 * 0.3) units a second.
 		AssertNear(5.7f, fDistanceWithThreeCircles);
@@ -216,7 +219,8 @@ public class ShipTests {
 	public void GunsFireFromEveryTriangleAlongTheAimAndOnlyTheFirstIsHeard()
 	{
 		StartAssembled();
-		Assert.Equal(1, TimesHeard(Heard("1 RightTrigger=1"), "groundGun"));
+		// A burst still firing ignores the next pull.
+		Assert.Equal(1, TimesHeard(Heard("2 RightTrigger=1"), "groundGun"));
 		Assert.Equal(3, LiveShots().Length);
 		Assert.All(LiveShots(), shot => Assert.Equal(Ship.gameObject, shot.owner));
 		List<float> myInaccuracies = new List<float>();
@@ -297,6 +301,10 @@ public class ShipTests {
 		ExampleScene.Play("70");
 		Assert.True(Ship.transform.position.y < -1);
 		Assert.Equal(0, TimesHeard(Heard("1 LeftTrigger=1"), "beam"));
+		// With the charge spent the shaking stops and the squares settle again.
+		List<Vector3> mySquares = new List<Vector3>(), myCircles = new List<Vector3>(), myTriangles = new List<Vector3>();
+		Ship.GetTriangleOffsets(ref mySquares, ref myCircles, ref myTriangles);
+		AssertLayout("prefab_square", mySquares, 0.75f);
 	}
 
 	[Fact]
@@ -329,21 +337,22 @@ public class ShipTests {
 		ExampleScene.Play("30 Horizontal=1");
 		ExampleScene.Play("1 C");
 		float fStoppedX = Ship.transform.position.x;
-		string heard = Heard("60 Horizontal=1 RightTrigger=1 Transform=1", "1 C");
-		Assert.Equal("", heard);
+		// A hit during the game over is heard but ends nothing more.
+		string heard = Heard("shot 1 0 -12", "80 Horizontal=1 RightTrigger=1 Transform=1");
+		Assert.Equal("[sound] jetTakeDamage", heard.Trim());
 		Assert.Equal(fStoppedX, Ship.transform.position.x);
 		Assert.Equal(EShipForm.square, Ship.currentForm);
 
-		ExampleScene.Play("70");
+		ExampleScene.Play("50");
 		Assert.True(ExampleScene.theGame.bStartGameAssembly);
 		AssertNear(0, Ship.transform.position.x);
 		AssertNear(-2, Ship.transform.position.z);
-		// A second new game, from the second C, would have cleared the parts again by now.
-		ExampleScene.Play("60");
+		ExampleScene.Play("50");
 		Assert.False(ExampleScene.theGame.bStartGameAssembly);
 		Assert.Equal(3, ExampleScene.CountParts("prefab_square"));
-		ExampleScene.Play("10 Horizontal=1");
-		Assert.True(Ship.transform.position.x > 0.5f);
+		// A second new game, from the hit, would start in this time and stop the ship again.
+		ExampleScene.Play("60 Horizontal=1");
+		Assert.True(Ship.transform.position.x > 3);
 	}
 
 	[Fact]
