@@ -72,17 +72,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		static List<MonoBehaviour> LiveBehaviours()
-		{
-			List<MonoBehaviour> myBehaviours = new List<MonoBehaviour>();
-			foreach (GameObject go in mySceneObjects)
-			{
-				if (!go.bDestroyed && !go.IsPrefab)
-					myBehaviours.AddRange(go.GetComponents<MonoBehaviour>());
-			}
-			return myBehaviours;
-		}
-
 		/// <summary>
 		/// Plays one frame of fDeltaTime seconds: Start where due, Update, coroutines, trigger
 		/// contacts, then removal of destroyed objects. Keys pressed for this frame are released.
@@ -90,7 +79,7 @@ namespace UnityEngine
 		public static void PlayFrame(float fDeltaTime)
 		{
 			Time.deltaTime = fDeltaTime;
-			List<MonoBehaviour> myBehaviours = LiveBehaviours();
+			MonoBehaviour[] myBehaviours = Object.FindObjectsOfType<MonoBehaviour>();
 			foreach (MonoBehaviour behaviour in myBehaviours)
 			{
 				if (!behaviour.bStarted && !behaviour.gameObject.bDestroyed)
@@ -133,17 +122,12 @@ namespace UnityEngine
 		/// </summary>
 		static void UpdateContacts()
 		{
-			List<CircleCollider2D> myColliders = new List<CircleCollider2D>();
-			foreach (GameObject go in mySceneObjects)
-			{
-				if (!go.IsPrefab)
-					myColliders.AddRange(go.GetComponents<CircleCollider2D>());
-			}
+			CircleCollider2D[] myColliders = Object.FindObjectsOfType<CircleCollider2D>();
 
 			HashSet<(Collider2D, Collider2D)> myNowOverlapping = new HashSet<(Collider2D, Collider2D)>();
-			for (int i = 0; i < myColliders.Count; ++i)
+			for (int i = 0; i < myColliders.Length; ++i)
 			{
-				for (int j = i + 1; j < myColliders.Count; ++j)
+				for (int j = i + 1; j < myColliders.Length; ++j)
 				{
 					CircleCollider2D a = myColliders[i];
 					CircleCollider2D b = myColliders[j];
