@@ -112,11 +112,11 @@ public class PlayerController : MonoBehaviour {
 	/// </summary>
 	IEnumerator VehicleHeight_Coroutine(float fNewHeight, float fSwitchTime)
 	{
-		float startSize = vGamePosition.z;
+		float startHeight = vGamePosition.z;
 		float fTime = 0;
 		while(fTime < fSwitchTime)
 		{			
-			vGamePosition.z = Mathf.Lerp(startSize, fNewHeight, fTime / fSwitchTime);
+			vGamePosition.z = Mathf.Lerp(startHeight, fNewHeight, fTime / fSwitchTime);
 			fTime += Time.deltaTime;
 			yield return null;
 		}
@@ -390,19 +390,19 @@ public class PlayerController : MonoBehaviour {
 			TankTurret.transform.rotation = Quaternion.Euler(0, 0, fNewAngle);
 		}
 
-		Vector2 rightTriggerVector = TM_InputManager.GetLeftStickNormalized();
-		if(rightTriggerVector != Vector2.zero)
+		Vector2 leftStickInput = TM_InputManager.GetLeftStickNormalized();
+		if(leftStickInput != Vector2.zero)
 		{
 			float fRotationSpeed = TankGround_RotateDegreesPerSecond + 30 * fTankSpeedBonusFromCircles;
 
 			//calculate target hull forward angle
-			float fNewAngle = GetAngleAroundAxisBasedOnStickInput(rightTriggerVector, 
+			float fNewAngle = GetAngleAroundAxisBasedOnStickInput(leftStickInput, 
 																transform.rotation.eulerAngles.z, 
 																fRotationSpeed);
 			transform.rotation = Quaternion.Euler(0, 0, fNewAngle);
 			// Equals 1 when the stick matches the hull's new facing and 0 when it is at right
 			// angles.
-			float fTankyModeScale = Vector2.Dot(rightTriggerVector, transform.up);
+			float fTankyModeScale = Vector2.Dot(leftStickInput, transform.up);
 
 			Debug.Log("Hey I'm " + fTankyModeScale);
 
@@ -413,7 +413,7 @@ public class PlayerController : MonoBehaviour {
 		                (TankMoveSpeed_UnitsPerSecond * this.fTankSpeedBonusFromCircles)*
 		                (0.2f + Mathf.Abs(fTankyModeScale * 0.8f)));
 			Vector3 vMoveTo = transform.position;
-			vMoveTo += ((Vector3)(rightTriggerVector * fSpeed * Time.deltaTime));
+			vMoveTo += ((Vector3)(leftStickInput * fSpeed * Time.deltaTime));
 
 			transform.position = vMoveTo;
 		}
@@ -642,10 +642,10 @@ public class PlayerController : MonoBehaviour {
 		if(myCircles.Count > 8)
 			return;
 		
-		GameObject newSquare = Instantiate(Resources.Load("prefabs/prefab_circle")) as GameObject;
-		newSquare.transform.position = transform.position;
-		newSquare.transform.parent = transform;
-		myCircles.Add(newSquare.GetComponent<ShapeComponent>());
+		GameObject newCircle = Instantiate(Resources.Load("prefabs/prefab_circle")) as GameObject;
+		newCircle.transform.position = transform.position;
+		newCircle.transform.parent = transform;
+		myCircles.Add(newCircle.GetComponent<ShapeComponent>());
 		RealignShapes();
 	}
 	
@@ -667,10 +667,10 @@ public class PlayerController : MonoBehaviour {
 		if(myTriangles.Count > 8)
 			return;
 		
-		GameObject newSquare = Instantiate(Resources.Load("prefabs/prefab_triangle")) as GameObject;
-		newSquare.transform.position = transform.position;
-		newSquare.transform.parent = transform;
-		myTriangles.Add(newSquare.GetComponent<ShapeComponent>());
+		GameObject newTriangle = Instantiate(Resources.Load("prefabs/prefab_triangle")) as GameObject;
+		newTriangle.transform.position = transform.position;
+		newTriangle.transform.parent = transform;
+		myTriangles.Add(newTriangle.GetComponent<ShapeComponent>());
 		RealignShapes();
 	}
 	
@@ -736,7 +736,7 @@ public class PlayerController : MonoBehaviour {
 			break;
 		}
 
-		int iTotalCorners = 0;
+		int iTotalParts = 0;
 		for(int i = 0; i < mySquares.Count; i ++)
 		{
 			ShapeComponent thisShape = mySquares[i];
@@ -767,7 +767,7 @@ public class PlayerController : MonoBehaviour {
 			thisShape.transform.localPosition = vposition;
 			thisShape.transform.localRotation = Quaternion.identity;
 
-			iTotalCorners ++;
+			iTotalParts ++;
 		}
 		
 		for(int i = 0; i < myCircles.Count; i ++)
@@ -775,7 +775,7 @@ public class PlayerController : MonoBehaviour {
 			ShapeComponent thisShape = myCircles[i];
 			thisShape.MoveToNewTransformOffset(circlePositions[i]);
 			thisShape.transform.localScale = new Vector3(.75f, .75f, .75f);
-			iTotalCorners ++;
+			iTotalParts ++;
 		}
 
 		for(int i = 0; i < myTriangles.Count; i ++)
@@ -805,12 +805,12 @@ public class PlayerController : MonoBehaviour {
 			vposition.z = 0;
 			thisShape.transform.localPosition = vposition;
 			thisShape.transform.localRotation = Quaternion.identity;
-			iTotalCorners ++;
+			iTotalParts ++;
 		}
 
 		// Adds 0.1 per part of any shape. Example: 3 squares, 3 circles and 3 triangles give 0.7 +
 		// 0.9 = 1.6.
-		float fSize = 0.7f + iTotalCorners * 0.1f;
+		float fSize = 0.7f + iTotalParts * 0.1f;
 		shadow.transform.localScale = new Vector3(fSize, fSize, fSize);
 	}
 
