@@ -274,18 +274,15 @@ public class PlayerController : MonoBehaviour {
 			ShapeComponent debrisSource = mySquares[Random.Range(0, mySquares.Count)];
 			GameObject debris = Instantiate(Prefab_FullChargeDebris) as GameObject;
 			debris.transform.position = debrisSource.transform.position;
-			DebrisComponent debrisComp = debris.GetComponent<DebrisComponent>();
-			debrisComp.Launch();
+			debris.GetComponent<DebrisComponent>().Launch();
 		}
 
 		for (int i = 0; i < mySquares.Count; ++i)
 		{
-			ShapeComponent curSquare = mySquares[i];
-
 			Vector3 direction = Random.onUnitSphere;
 			direction.z = 0;
 
-			curSquare.vPositionAdjustment = direction.normalized * 0.25f;
+			mySquares[i].vPositionAdjustment = direction.normalized * 0.25f;
 		}
 	}
 
@@ -412,10 +409,7 @@ public class PlayerController : MonoBehaviour {
 			float fSpeed = (TankMoveSpeed_UnitsPerSecond+
 		                (TankMoveSpeed_UnitsPerSecond * this.fTankSpeedBonusFromCircles)*
 		                (0.2f + Mathf.Abs(fTankyModeScale * 0.8f)));
-			Vector3 vMoveTo = transform.position;
-			vMoveTo += ((Vector3)(leftStickInput * fSpeed * Time.deltaTime));
-
-			transform.position = vMoveTo;
+			transform.position += (Vector3)(leftStickInput * fSpeed * Time.deltaTime);
 		}
 	}
 
@@ -946,12 +940,12 @@ public class PlayerController : MonoBehaviour {
 			circlePositions.Add(new Vector3(fMaxX, fMaxY - 0.25f, 0));
 			circlePositions.Add(new Vector3(fMaxX, fMinY + 0.25f, 0));
 			circlePositions.Add(new Vector3(fMinX, fMaxY - 0.25f, 0));
-			circlePositions.Add(new Vector3(fMaxX, -0, 0));
+			circlePositions.Add(new Vector3(fMaxX, 0, 0));
 			circlePositions.Add(new Vector3(fMinX, 0, 0));
 			break;
 		case 7:
 			circlePositions.Add(new Vector3(fMinX, fMinY + 0.25f, 0));
-			circlePositions.Add(new Vector3(fMaxX, -0, 0));
+			circlePositions.Add(new Vector3(fMaxX, 0, 0));
 			circlePositions.Add(new Vector3(fMaxX, fMinY + 0.25f, 0));
 			circlePositions.Add(new Vector3(fMinX, fMaxY - 0.25f, 0));
 			circlePositions.Add(new Vector3(fMaxX, fMaxY - 0.25f, 0));
