@@ -115,7 +115,7 @@ public static class ExampleScene {
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if(words[0] == "shot")
 		{
-			GameObject shotObject = UnityEngine.Object.Instantiate(Prefab_Projectile) as GameObject;
+			GameObject shotObject = UnityEngine.Object.Instantiate(Prefab_Projectile);
 			shotObject.transform.position = new Vector3(Number(words[2]), Number(words[3]), 0);
 			TM_Projectile shot = shotObject.GetComponent<TM_Projectile>();
 			shot.fDamage = Number(words[1]);

@@ -272,7 +272,7 @@ public class PlayerController : MonoBehaviour {
 		if (Random.value < fChanceToDebrisOff)
 		{
 			ShapeComponent debrisSource = mySquares[Random.Range(0, mySquares.Count)];
-			GameObject debris = Instantiate(Prefab_FullChargeDebris) as GameObject;
+			GameObject debris = Instantiate(Prefab_FullChargeDebris);
 			debris.transform.position = debrisSource.transform.position;
 			debris.GetComponent<DebrisComponent>().Launch();
 		}

@@ -59,7 +59,7 @@ public class TM_Weapon : MonoBehaviour {
 		}
 		vDirection = Quaternion.Euler(0, 0, Random.Range(-ShotInaccuracy, ShotInaccuracy)) * vDirection;
 
-		GameObject shotObject = Instantiate(Prefab_Projectile) as GameObject;
+		GameObject shotObject = Instantiate(Prefab_Projectile);
 		shotObject.transform.position = transform.position + transform.rotation * vFireOriginOffset;
 		if(BeamWidth_Units > 0)
 		{

@@ -38,6 +38,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// The same copy, typed as the original.
+		/// </summary>
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Instantiate((Object)original);
+		}
+
+		/// <summary>
 		/// The object and its children leave the scene at the end of the frame.
 		/// </summary>
 		public static void Destroy(Object obj)
