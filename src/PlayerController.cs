@@ -172,11 +172,11 @@ public class PlayerController : MonoBehaviour {
 			return;
 		}
 
-		fCurrentBeamCharge ++;
+		fCurrentBeamCharge += BeamChargePerShotCollected;
 
-		// Charge rises from 0 in whole steps, so the full-charge clip plays only when
-		// MaxBeamCharge is a whole number.
-		if (fCurrentBeamCharge == MaxBeamCharge)
+		// Charge rises by BeamChargePerShotCollected, so the shot that reaches or passes
+		// MaxBeamCharge plays the full-charge clip.
+		if (fCurrentBeamCharge >= MaxBeamCharge)
 		{
 			TM_AudioManager.PlayClip(clip_chargeAtMax, mySource);
 		}

@@ -262,6 +262,13 @@ public class ShipTests {
 
 		ExampleScene.Play("1 Transform=1");
 		Assert.Equal(1, TimesHeard(Heard("60", "shot 1 0 10", "60"), "jetTakeDamage"));
+
+		StartAssembled();
+		Ship.BeamChargePerShotCollected = 2;
+		Ship.MaxBeamCharge = 3;
+		ExampleScene.Play("1 Transform=1");
+		Assert.Equal(1, TimesHeard(Heard("60", "shot 1 0 10", "60"), "gainLaserCharge"));
+		Assert.Equal(1, TimesHeard(Heard("shot 1 0 10", "60"), "chargeAtMax"));
 	}
 
 	[Fact]
